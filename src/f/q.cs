@@ -55,7 +55,7 @@ namespace f
                 if (settings.ql) {
                     // With ql set, the timer (first after hl ms, then every 30 s) and kc are
                     // started before the message is shown.
-                    if (hj) Ie.SLZ = new System.Threading.Timer(new Ie().WLn, null, hl, 30000);
+                    if (hj) ExitTimer.timer = new System.Threading.Timer(new ExitTimer().OnTimer, null, hl, 30000);
                     try {
                         kc(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, false);
                     } catch {
@@ -75,7 +75,7 @@ namespace f
             if (settings.qy) {
                 string message = settings.rj;
                 if (settings.ql) {
-                    if (hj) Ie.SLZ = new System.Threading.Timer(new Ie().WLn, null, hl, 30000);
+                    if (hj) ExitTimer.timer = new System.Threading.Timer(new ExitTimer().OnTimer, null, hl, 30000);
                     try {
                         kc(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, false);
                     } catch {
@@ -167,14 +167,14 @@ namespace f
                                 new Guid(guidBytes));
                             int sessionValue = BitConverter.ToInt32(body, 25);
                             int heartbeatSeconds = BitConverter.ToInt32(body, 29);
-                            // Only one T9 session is kept. The previous one gets At() before it is
+                            // Only one ActivationHeartbeat is kept. The previous one gets Stop() before it is
                             // replaced.
-                            if (T9.xU != null) T9.xU.At();
-                            T9.xU = (
-                                new T9(sessionKey, machineId, sessionGuid, sessionValue, server.ow, heartbeatSeconds, settings));
+                            if (ActivationHeartbeat.Current != null) ActivationHeartbeat.Current.Stop();
+                            ActivationHeartbeat.Current = (
+                                new ActivationHeartbeat(sessionKey, machineId, sessionGuid, sessionValue, server.ow, heartbeatSeconds, settings));
                             // The heartbeat value is used as both first delay and period,
                             // converted from seconds to ms.
-                            T9.xU.qr = new System.Threading.Timer(T9.xU.Gu, null, heartbeatSeconds * 1000, heartbeatSeconds * 1000);
+                            ActivationHeartbeat.Current.timer = new System.Threading.Timer(ActivationHeartbeat.Current.OnTimer, null, heartbeatSeconds * 1000, heartbeatSeconds * 1000);
                             return true;
                         } 
                         status = S6.lb;
@@ -199,7 +199,7 @@ namespace f
         /// </summary>
         private static void jl(Object sender,  EventArgs args) {
             try {
-                hJ.Tg(true);
+                ServerSession.HeartbeatAll(true);
             } catch {
             }
         }
@@ -273,22 +273,22 @@ namespace f
                             int sessionValue = BitConverter.ToInt32(body, 25);
                             int heartbeatSeconds = BitConverter.ToInt32(body, 29);
 
-                            // The existing sessions are dropped through hJ.iy() before the new one
+                            // The existing sessions are dropped through ServerSession.CloseAll() before the new one
                             // is built and registered.
-                            if (replace) hJ.iy();
-                            hJ session = (
-                                new hJ(sessionKey, machineId, sessionGuid, sessionValue, server.ox, heartbeatSeconds, settings, channel, factory));
-                            session.II = server.ox;
+                            if (replace) ServerSession.CloseAll();
+                            ServerSession session = (
+                                new ServerSession(sessionKey, machineId, sessionGuid, sessionValue, server.ox, heartbeatSeconds, settings, channel, factory));
+                            session.ServerAddress = server.ox;
                             // The session gets its own binding with the same security mode and
                             // connection limit as the one opened here. Keep the two in step.
-                            session.QP = new System.ServiceModel.NetTcpBinding(securityMode);
-                            session.QP.MaxConnections = 4500;
-                            session.QA = credential;
-                            hJ.w3(session.rz, session);
-                            session.X8 = new System.Threading.Timer(session.VH, null, heartbeatSeconds * 1000, heartbeatSeconds * 1000);
+                            session.TcpBinding = new System.ServiceModel.NetTcpBinding(securityMode);
+                            session.TcpBinding.MaxConnections = 4500;
+                            session.Credential = credential;
+                            ServerSession.Add(session.Id, session);
+                            session.timer = new System.Threading.Timer(session.Heartbeat, null, heartbeatSeconds * 1000, heartbeatSeconds * 1000);
                             // sessionId stays empty on every failure path and is only set after
-                            // the session is registered under rz.
-                            sessionId = session.rz;
+                            // the session is registered under Id.
+                            sessionId = session.Id;
                             
                             return true;
                         } 
@@ -375,7 +375,7 @@ namespace f
                         // guarded by hg.
                         if (loaded && !hf) {
                             hf = true;
-                            Dd.zS = new System.Threading.Timer(new System.Threading.TimerCallback(Dd.VX), null, 500, 500);
+                            DelayedCheck.timer = new System.Threading.Timer(new System.Threading.TimerCallback(DelayedCheck.OnTimer), null, 500, 500);
 						SF.RV.C9A += new SF.RV.w3(jp);
                         }
                     }

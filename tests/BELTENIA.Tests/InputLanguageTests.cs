@@ -146,6 +146,19 @@ namespace BELTENIA.Tests
         }
 
         [Fact]
+        public void AddMouseHook_sets_the_hook_in_the_foreground_program_and_reports()
+        {
+            try
+            {
+                Assert.Contains(EncryptedStrings.Get(176), Run("AddMouseHook"));
+            }
+            finally
+            {
+                new MouseHook00000().Stop();
+            }
+        }
+
+        [Fact]
         public void On_quit_the_hooks_are_removed()
         {
             Run();

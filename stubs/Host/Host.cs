@@ -8,7 +8,7 @@
 //   ESC             presses Escape through the keyboard hook (and cancels a prompt or a dialog)
 //   DBLCLK          double-clicks the left button through the mouse hook
 //   x,y             answers a point prompt
-// While a dialog is open, a typed line goes into its focused field and presses OK; ESC cancels.
+// While a dialog is open, a typed line goes into its focused text field and presses OK; ESC cancels.
 using System;
 using System.IO;
 using System.Linq;
@@ -108,7 +108,7 @@ public static class Host
         Marshal.FreeHGlobal(structure);
     }
 
-    /// <summary>Types the next line into the open dialog's focused field and presses OK, or cancels it on ESC.</summary>
+    /// <summary>Types the next line into the open dialog's focused text field and presses OK, or cancels it on ESC.</summary>
     private static void Answer(Func<string> read)
     {
         var dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
@@ -119,7 +119,8 @@ public static class Host
             dialog.DialogResult = DialogResult.Cancel;
             return;
         }
-        if (dialog.ActiveControl != null) dialog.ActiveControl.Text = line;
-        ((Button)dialog.AcceptButton).PerformClick();
+        if (dialog.ActiveControl is TextBoxBase field) field.Text = line;
+        if (dialog.AcceptButton is Button ok) ok.PerformClick();
+        else dialog.DialogResult = DialogResult.OK;
     }
 }

@@ -72,24 +72,29 @@ namespace f
             bool part1 = false, part2 = false, part3 = false, part4 = false, part5 = false, part6 = false;
             if (settings.po != null && !jq(settings.pq, settings, ref part2, ref part3, ref part4, ref part5, ref part1, ref part6)) return false;
             t stored = null;
-            jr(ref stored, null, true);
-            jv(ref stored, null, true);
-            if (stored == null) stored = new t();
+            // The stores are read only when a check that keeps its count there starts.
+            t Stored()
+            {
+                if (stored != null) return stored;
+                jr(ref stored, null, true);
+                jv(ref stored, null, true);
+                return stored ?? (stored = new t());
+            }
             var counter = new LimitCounter { Limit = settings.Limit };
             var none = new byte[0];
             if (settings.px != DateTime.MaxValue && ExpirationCheck.Current == null)
             {
-                var check = ExpirationCheck.Current = new ExpirationCheck(settings, stored, typeof(q), none, none) { counter = counter };
+                var check = ExpirationCheck.Current = new ExpirationCheck(settings, Stored(), typeof(q), none, none) { counter = counter };
                 ka(ref check.timer, check.OnTimer, 60000);
             }
             if (settings.pv > 0 && UsageDaysCheck.Current == null)
             {
-                var check = UsageDaysCheck.Current = new UsageDaysCheck(settings, stored, typeof(q), none, none) { counter = counter };
+                var check = UsageDaysCheck.Current = new UsageDaysCheck(settings, Stored(), typeof(q), none, none) { counter = counter };
                 ka(ref check.timer, check.OnTimer, 60000);
             }
             if (settings.qd > 0 && RunCountCheck.Current == null)
             {
-                var check = RunCountCheck.Current = new RunCountCheck(settings, stored, typeof(q), none, none) { counter = counter };
+                var check = RunCountCheck.Current = new RunCountCheck(settings, Stored(), typeof(q), none, none) { counter = counter };
                 ka(ref check.timer, check.OnTimer, Timeout.Infinite);
             }
             if (settings.Assemblies != null && Array.IndexOf(settings.Assemblies, type.Assembly.GetName().Name) < 0)

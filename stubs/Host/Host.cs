@@ -56,7 +56,8 @@ public static class Host
             .ToDictionary(m => m.GetCustomAttribute<CommandMethodAttribute>().GlobalName.ToUpperInvariant());
         for (var line = read(); line != null; line = read())
         {
-            var name = line.Trim().ToUpperInvariant();
+            var command = line.Trim();
+            var name = command.ToUpperInvariant();
             if (name == "" || name == "ESC") continue;
             if (name == "DBLCLK")
             {
@@ -69,13 +70,13 @@ public static class Host
                 continue;
             }
             var document = Application.DocumentManager.MdiActiveDocument;
-            if (!Application.DocumentManager.LockForCommand(line.Trim()))
+            if (!Application.DocumentManager.LockForCommand(command))
             {
-                document.EndCommand(line.Trim(), false);
+                document.EndCommand(command, false);
                 continue;
             }
-            var failed = commands.TryGetValue(name, out var command) && !Report(() => command.Invoke(null, null));
-            document.EndCommand(line.Trim(), failed ? true : (bool?)null);
+            var failed = commands.TryGetValue(name, out var method) && !Report(() => method.Invoke(null, null));
+            document.EndCommand(command, failed ? true : (bool?)null);
         }
         dialogs.Dispose();
         Report(Application.Quit);

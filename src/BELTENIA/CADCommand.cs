@@ -116,6 +116,7 @@ namespace BELTENIA
             WenZi ss = new WenZi();
             ss.StartPosition = FormStartPosition.CenterScreen;
             ss.Text = "文字录入";
+            Comm.wzkWenZi_State = false;
             ss.ShowDialog();
             // A point is asked for and text is placed only when the dialog left wzkWenZi_State
             // true.

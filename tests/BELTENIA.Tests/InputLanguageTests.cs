@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using BELTENIA;
 using Xunit;
@@ -82,9 +83,10 @@ namespace BELTENIA.Tests
             ObjectId[] before = null;
             Database db = null;
             var output = Run(() => db = Application.DocumentManager.MdiActiveDocument.Database,
-                "WenZi_Tc", "ESC", "WenZi_Tc", "标高", "ESC", () => before = Texts(db),
+                "WenZi_Tc", "ESC", "WenZi_Tc", "标高", "ESC", "WenZi_Tc", "ESC", "10,10", () => before = Texts(db),
                 "WenZi_Tc", "说明", "100,200");
             Assert.Empty(before);
+            Assert.Equal(2, Regex.Matches(output, "请输入文字左下角坐标点").Count);
             var text = (DBText)Open(db, Texts(db).Single());
             Assert.Equal("说明", text.TextString);
             Assert.Equal("文字", text.Layer);

@@ -52,6 +52,18 @@ namespace BELTENIA
       /// </summary>
       private static int hHook;
 
+      /// <summary>
+      /// The instance whose HookFunction the hook calls, held while the hook is set so that it is
+      /// not collected and finalized under it.
+      /// </summary>
+      private static MouseHook00000 hookOwner;
+
+      /// <summary>
+      /// True while HookFunction shows its boxes and raises the event: a message that arrives while
+      /// a box is open is passed on and does not open another.
+      /// </summary>
+      private static bool inHookFunction;
+
       public const int WH_MOUSE_LL = 14;
 
       /// <summary>
@@ -106,11 +118,14 @@ namespace BELTENIA
       }
 
       /// <summary>
-      /// Because hHook is shared, finalizing any instance removes the hook for every instance.
+      /// Because hHook is shared, only the instance that set the hook removes it when finalized.
       /// </summary>
       ~MouseHook00000()
       {
-         this.Stop();
+         if (hookOwner == this)
+         {
+            this.Stop();
+         }
       }
 
       public void Start()
@@ -118,6 +133,7 @@ namespace BELTENIA
          if (hHook == 0)
          {
             this.MouseHookProcedure = new HookProc(HookFunction);
+            hookOwner = this;
             // Thread id 0 with WH_MOUSE_LL watches mouse input for every thread on the desktop,
             // not just this process.
             hHook = SetWindowsHookEx(WH_MOUSE_LL, this.MouseHookProcedure,
@@ -133,6 +149,7 @@ namespace BELTENIA
          {
             flag = UnhookWindowsHookEx(hHook);
             hHook = 0;
+            hookOwner = null;
          }
       }
 
@@ -143,19 +160,21 @@ namespace BELTENIA
          var button = MouseButtons.None;
          var num = 0;
 
+         // A negative nCode must be passed on untouched; the event is also skipped when another
+         // application is in front, nobody has subscribed or an earlier message is still handled.
+         if (inHookFunction || !ApplicationIsActivated() || (nCode < 0) || (OnMouseActivity == null))
+         {
+            return CallNextHookEx(hHook, nCode, wParam, lParam);
+         }
+
+         inHookFunction = true;
+
          if (!EncryptedFlags.Get(20))
          {
             MessageBox.Show(EncryptedStrings.Get(164));
             var documentManager = Application.DocumentManager;
-            var editor = documentManager.MdiActiveDocument.Editor;
-            editor.WriteMessage(EncryptedStrings.Get(168));
-
-            // A negative nCode must be passed on untouched; the event is also skipped when another
-            // application is in front or nobody has subscribed.
-            if (!ApplicationIsActivated() || (nCode < 0) || (OnMouseActivity == null))
-            {
-               return CallNextHookEx(hHook, nCode, wParam, lParam);
-            }
+            var editor = documentManager.MdiActiveDocument?.Editor;
+            editor?.WriteMessage(EncryptedStrings.Get(168));
 
             MessageBox.Show(EncryptedStrings.Get(172));
 
@@ -199,6 +218,7 @@ namespace BELTENIA
          var mouseHookStruct = (MouseHookStruct)Marshal.PtrToStructure(lParam, typeof(MouseHookStruct));
          var e = new MouseEventArgs(button, num, mouseHookStruct.pt.x, mouseHookStruct.pt.y, 0);
          OnMouseActivity.Invoke(this, e);
+         inHookFunction = false;
 
          return CallNextHookEx(hHook, nCode, wParam, lParam);
       }
@@ -222,12 +242,12 @@ namespace BELTENIA
       private static void MyMouseEventHandler(object sender, MouseEventArgs e)
       {
          MessageBox.Show(EncryptedStrings.Get(180));
-         var editor = Application.DocumentManager.MdiActiveDocument.Editor;
-         editor.WriteMessage(EncryptedStrings.Get(184));
+         var editor = Application.DocumentManager.MdiActiveDocument?.Editor;
+         editor?.WriteMessage(EncryptedStrings.Get(184));
 
          if (e.Button == MouseButtons.Left)
          {
-            editor.WriteMessage(EncryptedStrings.Get(188));
+            editor?.WriteMessage(EncryptedStrings.Get(188));
          }
       }
 

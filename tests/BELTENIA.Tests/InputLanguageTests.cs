@@ -148,11 +148,13 @@ namespace BELTENIA.Tests
         }
 
         [Fact]
-        public void AddMouseHook_sets_the_hook_in_the_foreground_program_and_reports()
+        public void AddMouseHook_sets_the_hook_in_the_foreground_program_and_reports_clicks_after_a_collection()
         {
             try
             {
-                Assert.Contains(EncryptedStrings.Get(176), Run("AddMouseHook"));
+                var output = Run("AddMouseHook", () => { GC.Collect(); GC.WaitForPendingFinalizers(); }, "DBLCLK");
+                Assert.Contains(EncryptedStrings.Get(176), output);
+                Assert.Contains(EncryptedStrings.Get(184), output);
             }
             finally
             {

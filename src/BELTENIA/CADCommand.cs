@@ -98,6 +98,7 @@ namespace BELTENIA
             ShuRuFaSheZhi ss = new ShuRuFaSheZhi();
             ss.StartPosition = FormStartPosition.CenterScreen;
             ss.ShowDialog();
+            ss.Dispose();
         }
         [CommandMethod("WenZi_Tc")]
         public static void WenZi_Tc()
@@ -118,13 +119,14 @@ namespace BELTENIA
             ss.Text = "文字录入";
             Comm.wzkWenZi_State = false;
             ss.ShowDialog();
+            ss.Dispose();
             // A point is asked for and text is placed only when the dialog left wzkWenZi_State
             // true.
             if (Comm.wzkWenZi_State)
             {
                 PromptPointOptions promptOpt = new PromptPointOptions("请输入文字左下角坐标点：");
                 PromptPointResult OptResult = doc.Editor.GetPoint(promptOpt);
-                if (OptResult.Status == PromptStatus.Cancel) return;
+                if (OptResult.Status == PromptStatus.Cancel) { Comm.wzkWenZi_State = false; Ext.SetEnglishLanguage(); return; }
                             Jz = OptResult.Value;
                 ObjectId id = ObjectId.Null;
                 // Fixed values: layer "文字", height 300, width factor 0.7, no oblique or rotation,

@@ -30,7 +30,9 @@ namespace BELTENIA
 
       public void DeleteAllSection()
       {
+         // All three null only flushes the cache; emptying the file then removes every section.
          WritePrivateProfileString(null, null, null, FileName);
+         System.IO.File.WriteAllText(FileName, "");
       }
 
       public void DeleteSection(string section)

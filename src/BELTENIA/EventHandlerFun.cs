@@ -86,6 +86,7 @@ namespace BELTENIA
                               biaoZhu.SetTextRedColor();
                               biaoZhu.StartPosition = FormStartPosition.CenterScreen;
                               biaoZhu.ShowDialog();
+                              biaoZhu.Dispose();
                            }
                            else
                            {
@@ -93,6 +94,7 @@ namespace BELTENIA
                               var biaoZhu2 = new BiaoZhu();
                               biaoZhu2.StartPosition = FormStartPosition.CenterScreen;
                               biaoZhu2.ShowDialog();
+                              biaoZhu2.Dispose();
                            }
                            // If the dialog returns empty text or exactly the formatted
                            // measurement, the override is cleared so the drawing shows the
@@ -116,14 +118,15 @@ namespace BELTENIA
                            var wenZi = new WenZi();
                            wenZi.StartPosition = FormStartPosition.CenterScreen;
                            wenZi.ShowDialog();
+                           wenZi.Dispose();
                            dbtext.TextString = Comm.wzkWenZi_InPutText;
                            Ext.SetEnglishLanguage();
                         }
                         // Committed even when neither type matched; nothing is changed then.
                         transaction.Commit();
                      }
-                     value2.Dispose();
                      editor.SetImpliedSelection(value2);
+                     value2.Dispose();
                   }
                }
             }

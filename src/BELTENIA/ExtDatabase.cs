@@ -40,6 +40,7 @@ namespace BELTENIA
                     res = layerTable[layerName];
                 }
                 trans.Commit();
+                lineTable.Dispose();
             }
             return res;
         }
@@ -122,6 +123,7 @@ namespace BELTENIA
                 else
                 {
                     res = textStyleTable[textStyleName];
+                    textStyle.Dispose();
                 }
                 trans.Commit();
             }

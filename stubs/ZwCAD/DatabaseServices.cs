@@ -23,12 +23,14 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public override string ToString() => "(" + Handle + ")";
     }
 
-    public class DBObject : Drawable
+    public class DBObject : Drawable, IDisposable
     {
         public ObjectId ObjectId { get; internal set; }
         public bool IsWriteEnabled { get; internal set; }
         public void UpgradeOpen() { IsWriteEnabled = true; }
         public void DowngradeOpen() { IsWriteEnabled = false; }
+        /// <summary>Nothing to free: the objects live in memory only.</summary>
+        public void Dispose() { }
     }
 
     public class Entity : DBObject

@@ -158,7 +158,7 @@ namespace BELTENIA.Tests
             }
             finally
             {
-                new MouseHook00000().Stop();
+                new MouseActivityHook().Stop();
             }
         }
 

@@ -12,7 +12,7 @@ using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
 namespace BELTENIA
 {
    [LicenseProvider(typeof(validate))]
-   public partial class MouseHook00000
+   public partial class MouseActivityHook
    {
       /// <summary>
       /// Raised for every mouse message the hook passes on, with button and click count filled in
@@ -56,7 +56,7 @@ namespace BELTENIA
       /// The instance whose HookFunction the hook calls, held while the hook is set so that it is
       /// not collected and finalized under it.
       /// </summary>
-      private static MouseHook00000 hookOwner;
+      private static MouseActivityHook hookOwner;
 
       /// <summary>
       /// True while HookFunction shows its boxes and raises the event: a message that arrives while
@@ -93,10 +93,10 @@ namespace BELTENIA
       /// </summary>
       public bool ApplicationIsActivated()
       {
-         var intPtr = GetForegroundWindow();
+         var foregroundWindow = GetForegroundWindow();
          bool result;
 
-         if (intPtr == IntPtr.Zero)
+         if (foregroundWindow == IntPtr.Zero)
          {
             result = false;
          }
@@ -105,14 +105,14 @@ namespace BELTENIA
             var currentProcess = System.Diagnostics.Process.GetCurrentProcess();
             var id = currentProcess.Id;
             int processId;
-            GetWindowThreadProcessId(intPtr, out processId);
+            GetWindowThreadProcessId(foregroundWindow, out processId);
             result = processId == id;
          }
 
          return result;
       }
 
-      public MouseHook00000()
+      public MouseActivityHook()
       {
          this.Start();
       }
@@ -120,7 +120,7 @@ namespace BELTENIA
       /// <summary>
       /// Because hHook is shared, only the instance that set the hook removes it when finalized.
       /// </summary>
-      ~MouseHook00000()
+      ~MouseActivityHook()
       {
          if (hookOwner == this)
          {
@@ -143,11 +143,9 @@ namespace BELTENIA
 
       public void Stop()
       {
-         var flag = true;
-
          if (hHook != 0)
          {
-            flag = UnhookWindowsHookEx(hHook);
+            UnhookWindowsHookEx(hHook);
             hHook = 0;
             hookOwner = null;
          }
@@ -158,7 +156,7 @@ namespace BELTENIA
          // Messages not listed below, such as move, wheel and middle button, keep None and a click
          // count of 0; down and up count 1, double-click 2.
          var button = MouseButtons.None;
-         var num = 0;
+         var clicks = 0;
 
          // A negative nCode must be passed on untouched; the event is also skipped when another
          // application is in front, nobody has subscribed or an earlier message is still handled.
@@ -182,32 +180,32 @@ namespace BELTENIA
             {
                case WM_LBUTTONDBLCLK:
                   button = MouseButtons.Left;
-                  num = 2;
+                  clicks = 2;
 
                   break;
                case WM_LBUTTONDOWN:
                   button = MouseButtons.Left;
-                  num = 1;
+                  clicks = 1;
 
                   break;
                case WM_LBUTTONUP:
                   button = MouseButtons.Left;
-                  num = 1;
+                  clicks = 1;
 
                   break;
                case WM_RBUTTONDBLCLK:
                   button = MouseButtons.Right;
-                  num = 2;
+                  clicks = 2;
 
                   break;
                case WM_RBUTTONDOWN:
                   button = MouseButtons.Right;
-                  num = 1;
+                  clicks = 1;
 
                   break;
                case WM_RBUTTONUP:
                   button = MouseButtons.Right;
-                  num = 1;
+                  clicks = 1;
 
                   break;
             }
@@ -216,7 +214,7 @@ namespace BELTENIA
          // lParam is read with the MouseHookStruct layout, so its field order must match the
          // native structure.
          var mouseHookStruct = (MouseHookStruct)Marshal.PtrToStructure(lParam, typeof(MouseHookStruct));
-         var e = new MouseEventArgs(button, num, mouseHookStruct.pt.x, mouseHookStruct.pt.y, 0);
+         var e = new MouseEventArgs(button, clicks, mouseHookStruct.pt.x, mouseHookStruct.pt.y, 0);
          OnMouseActivity.Invoke(this, e);
          inHookFunction = false;
 
@@ -228,7 +226,7 @@ namespace BELTENIA
       {
          // The constructor already calls Start, so the Start below does nothing while hHook is
          // set.
-         var mh = new MouseHook00000();
+         var mh = new MouseActivityHook();
          var editor = Application.DocumentManager.MdiActiveDocument.Editor;
 
          if (mh.ApplicationIsActivated())
@@ -255,9 +253,9 @@ namespace BELTENIA
       /// Runs once before the type is first used; a failed licence check stops every use of the
       /// type.
       /// </summary>
-      static MouseHook00000()
+      static MouseActivityHook()
       {
-         LicenseManager.Validate(typeof(MouseHook00000));
+         LicenseManager.Validate(typeof(MouseActivityHook));
          hHook = 0;
       }
 

@@ -81,10 +81,10 @@ namespace BELTENIA
       [DllImport("user32.dll", EntryPoint = "CallNextHookEx")]
       public static extern int CallNextHookEx(int idHook, int nCode, int wParam, IntPtr lParam);
 
-      [DllImport("user32.dll ", EntryPoint = "GetForegroundWindow", ExactSpelling = true, CharSet = CharSet.Auto)]
+      [DllImport("user32.dll", EntryPoint = "GetForegroundWindow", ExactSpelling = true, CharSet = CharSet.Auto)]
       private static extern IntPtr GetForegroundWindow();
 
-      [DllImport("user32.dll ", EntryPoint = "GetWindowThreadProcessId", CharSet = CharSet.Auto, SetLastError = true)]
+      [DllImport("user32.dll", EntryPoint = "GetWindowThreadProcessId", CharSet = CharSet.Auto, SetLastError = true)]
       private static extern int GetWindowThreadProcessId(IntPtr hWnd, out int lpdwProcessId);
 
       /// <summary>

@@ -46,21 +46,20 @@ namespace BELTENIA
 
             if (globalCommandName == EncryptedStrings.Get(200))
             {
-               var documentManager = Application.DocumentManager;
-               var mdiActiveDocument = documentManager.MdiActiveDocument;
+               var mdiActiveDocument = Application.DocumentManager.MdiActiveDocument;
                var database = mdiActiveDocument.Database;
                var editor = mdiActiveDocument.Editor;
                Ext.SetChineseLanguage();
                // Only a pick-first selection is edited; with no OK status nothing happens.
                var selectionResult = editor.SelectImplied();
-               var value2 = selectionResult.Value;
+               var pickFirst = selectionResult.Value;
 
                if (selectionResult.Status == PromptStatus.OK)
                {
                   if (Comm.ShuRuFa_SystemInputBox == 0)
                   {
                      // Only the first selected object is edited; any others are ignored.
-                     var objectId = selectionResult.Value.GetObjectIds()[0];
+                     var objectId = pickFirst.GetObjectIds()[0];
 
                      using (var transaction = database.TransactionManager.StartTransaction())
                      {
@@ -74,7 +73,7 @@ namespace BELTENIA
                            e.Veto();
                            Ext.SetChineseLanguage();
                            var dimension = entity as Dimension;
-                           var text = dimension.Measurement.ToString(EncryptedStrings.Get(208));
+                           var measurement = dimension.Measurement.ToString(EncryptedStrings.Get(208));
                            var dimensionText = dimension.DimensionText;
 
                            // An existing override is shown marked red; without one the dialog
@@ -90,16 +89,16 @@ namespace BELTENIA
                            }
                            else
                            {
-                              Comm.wzkBiaoZhu_InPutText = text;
-                              var biaoZhu2 = new BiaoZhu();
-                              biaoZhu2.StartPosition = FormStartPosition.CenterScreen;
-                              biaoZhu2.ShowDialog();
-                              biaoZhu2.Dispose();
+                              Comm.wzkBiaoZhu_InPutText = measurement;
+                              var biaoZhu = new BiaoZhu();
+                              biaoZhu.StartPosition = FormStartPosition.CenterScreen;
+                              biaoZhu.ShowDialog();
+                              biaoZhu.Dispose();
                            }
                            // If the dialog returns empty text or exactly the formatted
                            // measurement, the override is cleared so the drawing shows the
                            // measured value.
-                           if ((Comm.wzkBiaoZhu_InPutText != "") && (Comm.wzkBiaoZhu_InPutText != text))
+                           if ((Comm.wzkBiaoZhu_InPutText != "") && (Comm.wzkBiaoZhu_InPutText != measurement))
                            {
                               dimension.DimensionText = Comm.wzkBiaoZhu_InPutText;
                            }
@@ -125,8 +124,8 @@ namespace BELTENIA
                         // Committed even when neither type matched; nothing is changed then.
                         transaction.Commit();
                      }
-                     editor.SetImpliedSelection(value2);
-                     value2.Dispose();
+                     editor.SetImpliedSelection(pickFirst);
+                     pickFirst.Dispose();
                   }
                }
             }
@@ -145,27 +144,27 @@ namespace BELTENIA
             }
             else
             {
-               var text2 = "";
+               var commandName = "";
 
                if (e.GlobalCommandName.ToUpper().Trim().Contains(EncryptedStrings.Get(220)))
                {
                   // Takes the text between the first and second ')' or ':' as the command, so such
                   // a name needs at least one of those characters.
-                  var array = e.GlobalCommandName.ToUpper().Trim().Split(new[]
+                  var parts = e.GlobalCommandName.ToUpper().Trim().Split(new[]
                                                                          {
                                                                             ')', ':'
                                                                          });
 
-                  text2 = array[1].Trim().ToUpper();
+                  commandName = parts[1].Trim().ToUpper();
                }
                else
                {
-                  text2 = e.GlobalCommandName.ToUpper().Trim();
+                  commandName = e.GlobalCommandName.ToUpper().Trim();
                }
 
                // The Chinese lists are checked first, so a command listed for both languages
                // switches to Chinese.
-               if (Comm.ShuRuFa_AdditionalCommand2CN.Contains(text2) || Comm.ShuRuFa_DefaultCommand2CN.Contains(text2))
+               if (Comm.ShuRuFa_AdditionalCommand2CN.Contains(commandName) || Comm.ShuRuFa_DefaultCommand2CN.Contains(commandName))
                {
                   try
                   {
@@ -177,7 +176,7 @@ namespace BELTENIA
                   {
                   }
                }
-               else if (Comm.ShuRuFa_DefaultCommand2EN.Contains(text2))
+               else if (Comm.ShuRuFa_DefaultCommand2EN.Contains(commandName))
                {
                   try
                   {
@@ -190,14 +189,11 @@ namespace BELTENIA
                if (Comm.ShuRuFa_CommandShow != 0)
                {
                   // Compared without upper-casing, so only an exact-case match skips the echo.
-                  if (!(e.GlobalCommandName == EncryptedStrings.Get(224)))
+                  if (e.GlobalCommandName != EncryptedStrings.Get(224))
                   {
                      try
                      {
-                        var documentManager = Application.DocumentManager;
-                        var mdiActiveDocument = documentManager.MdiActiveDocument;
-                        var database = mdiActiveDocument.Database;
-                        var editor = mdiActiveDocument.Editor;
+                        var editor = Application.DocumentManager.MdiActiveDocument.Editor;
                         editor.WriteMessage(EncryptedStrings.Get(228) + e.GlobalCommandName + EncryptedStrings.Get(232));
                      }
                      catch (ZwSoft.ZwCAD.Runtime.Exception)
@@ -235,20 +231,12 @@ namespace BELTENIA
       {
          if (EncryptedFlags.Get(28))
          {
-            var documentManager = Application.DocumentManager;
-            var mdiActiveDocument = documentManager.MdiActiveDocument;
-            var editor = mdiActiveDocument.Editor;
+            var editor = Application.DocumentManager.MdiActiveDocument.Editor;
             var selectionResult = editor.SelectImplied();
 
             if (selectionResult.Status == PromptStatus.OK)
             {
                var objectIds = selectionResult.Value.GetObjectIds();
-               var text = "";
-
-               foreach (var objectId in objectIds)
-               {
-                  text = text + EncryptedStrings.Get(236) + objectId;
-               }
 
                // Reports only how many objects were picked.
                editor.WriteMessage(EncryptedStrings.Get(240) + objectIds.Length + EncryptedStrings.Get(244));
@@ -258,19 +246,13 @@ namespace BELTENIA
 
       public static void object_OpenedForModify(object sender, ObjectEventArgs e)
       {
-         var documentManager = Application.DocumentManager;
-         var mdiActiveDocument = documentManager.MdiActiveDocument;
-         var database = mdiActiveDocument.Database;
-         var editor = mdiActiveDocument.Editor;
+         var editor = Application.DocumentManager.MdiActiveDocument.Editor;
          editor.WriteMessage(EncryptedStrings.Get(248));
       }
 
       public static void object_WblockNotice(object sender, WblockNoticeEventArgs e)
       {
-         var documentManager = Application.DocumentManager;
-         var mdiActiveDocument = documentManager.MdiActiveDocument;
-         var database = mdiActiveDocument.Database;
-         var editor = mdiActiveDocument.Editor;
+         var editor = Application.DocumentManager.MdiActiveDocument.Editor;
          editor.WriteMessage(EncryptedStrings.Get(252));
       }
 
@@ -289,19 +271,13 @@ namespace BELTENIA
 
       public static void ZcadApp_BeginDoubleClick_DoSomething(object sender, BeginDoubleClickEventArgs e)
       {
-         var documentManager = Application.DocumentManager;
-         var mdiActiveDocument = documentManager.MdiActiveDocument;
-         var database = mdiActiveDocument.Database;
-         var editor = mdiActiveDocument.Editor;
+         var editor = Application.DocumentManager.MdiActiveDocument.Editor;
          editor.WriteMessage(EncryptedStrings.Get(256));
       }
 
       public static void ZcadDoc_BeginDoubleClick_DoSomething(object sender)
       {
-         var documentManager = Application.DocumentManager;
-         var mdiActiveDocument = documentManager.MdiActiveDocument;
-         var editor = mdiActiveDocument.Editor;
-         var database = mdiActiveDocument.Database;
+         var editor = Application.DocumentManager.MdiActiveDocument.Editor;
          editor.WriteMessage(EncryptedStrings.Get(260));
       }
 
@@ -336,18 +312,16 @@ namespace BELTENIA
          {
             try
             {
-               var documentManager = Application.DocumentManager;
-               var mdiActiveDocument = documentManager.MdiActiveDocument;
+               var mdiActiveDocument = Application.DocumentManager.MdiActiveDocument;
                var database = mdiActiveDocument.Database;
                var editor = mdiActiveDocument.Editor;
                var selectionResult = editor.SelectImplied();
-               var value = selectionResult.Value;
 
                if (selectionResult.Status == PromptStatus.OK)
                {
-                  var num = selectionResult.Value.GetObjectIds().Count();
+                  var count = selectionResult.Value.GetObjectIds().Count();
 
-                  if (num == 1)
+                  if (count == 1)
                   {
                      var objectId = selectionResult.Value.GetObjectIds()[0];
 

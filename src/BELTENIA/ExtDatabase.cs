@@ -20,13 +20,10 @@ namespace BELTENIA
         public static ObjectId AddLayer(this Database db, string layerName)
         {
             ObjectId res = ObjectId.Null;
-            Editor ed = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
             // The layer table is opened for write even when the layer already exists.
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
                 LayerTable layerTable = trans.GetObject(db.LayerTableId, OpenMode.ForWrite) as LayerTable;
-                LinetypeTable linetypeTable = trans.GetObject(db.LinetypeTableId, OpenMode.ForRead, false) as LinetypeTable;
-                LinetypeTableRecord lineTable = new LinetypeTableRecord();
                 // An existing layer is returned as it is; none of its properties are touched.
                 if (!layerTable.Has(layerName))
                 {
@@ -40,7 +37,6 @@ namespace BELTENIA
                     res = layerTable[layerName];
                 }
                 trans.Commit();
-                lineTable.Dispose();
             }
             return res;
         }
@@ -62,12 +58,11 @@ namespace BELTENIA
         {
             ObjectId res = ObjectId.Null;
             ObjectId textId = ObjectId.Null;
-            Editor ed = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
                 // The style is created or fetched first so its id can be assigned below.
                 // AddTextStyle runs its own transaction.
-                textId = textId = AddTextStyle(db, textStyleName);                                             //设定普通文字样式
+                textId = AddTextStyle(db, textStyleName);                                             //设定普通文字样式
                 BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
                 // The text always goes into model space, whatever space is current.
                 BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;

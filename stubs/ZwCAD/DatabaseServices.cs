@@ -65,8 +65,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public class LayerTableRecord : SymbolTableRecord { }
 
-    public class LinetypeTableRecord : SymbolTableRecord { }
-
     public class TextStyleTableRecord : SymbolTableRecord
     {
         public string FileName { get; set; }
@@ -113,8 +111,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public class LayerTable : SymbolTable { }
 
-    public class LinetypeTable : SymbolTable { }
-
     public class TextStyleTable : SymbolTable { }
 
     public class BlockTable : SymbolTable { }
@@ -137,7 +133,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public Database()
         {
             LayerTableId = Table(new LayerTable(), new LayerTableRecord { Name = "0" });
-            LinetypeTableId = Table(new LinetypeTable(), new LinetypeTableRecord { Name = "Continuous" });
             TextStyleTableId = Table(new TextStyleTable(), new TextStyleTableRecord { Name = "Standard", FileName = "txt" });
             BlockTableId = Table(new BlockTable(), new BlockTableRecord { Name = BlockTableRecord.ModelSpace });
         }
@@ -149,7 +144,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         }
 
         public ObjectId LayerTableId { get; }
-        public ObjectId LinetypeTableId { get; }
         public ObjectId TextStyleTableId { get; }
         public ObjectId BlockTableId { get; }
         public TransactionManager TransactionManager { get; } = new TransactionManager();
@@ -169,9 +163,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     {
         public bool IsCommitted { get; private set; }
 
-        public DBObject GetObject(ObjectId id, OpenMode mode) => GetObject(id, mode, false);
-
-        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased)
+        public DBObject GetObject(ObjectId id, OpenMode mode)
         {
             if (id.IsNull) throw new Runtime.Exception("eNullObjectId");
             id.Target.IsWriteEnabled = mode == OpenMode.ForWrite;

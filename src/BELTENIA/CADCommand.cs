@@ -64,7 +64,6 @@ namespace BELTENIA
         {
             Document doc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Editor ed = doc.Editor;
-            Database db = doc.Database;
             
             ZwSoft.ZwCAD.ApplicationServices.Application.BeginDoubleClick += new BeginDoubleClickEventHandler(EventHandlerFun.ZcadApp_BeginDoubleClick_DoSomething);
             ed.WriteMessage(" ** 命令已ON（BeginDoubleClick）**");
@@ -95,10 +94,10 @@ namespace BELTENIA
         public static void SheZhiShuRuFa()
         {
             // ShowDialog is modal, so the command waits until the settings window closes.
-            ShuRuFaSheZhi ss = new ShuRuFaSheZhi();
-            ss.StartPosition = FormStartPosition.CenterScreen;
-            ss.ShowDialog();
-            ss.Dispose();
+            ShuRuFaSheZhi dialog = new ShuRuFaSheZhi();
+            dialog.StartPosition = FormStartPosition.CenterScreen;
+            dialog.ShowDialog();
+            dialog.Dispose();
         }
         [CommandMethod("WenZi_Tc")]
         public static void WenZi_Tc()
@@ -109,17 +108,16 @@ namespace BELTENIA
             Document doc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             Editor ed = doc.Editor;
             Database db = doc.Database;
-            PromptPointResult Result;
             Point3d Jz;
                 using (Transaction tran = db.TransactionManager.StartTransaction())
                 {
 
-            WenZi ss = new WenZi();
-            ss.StartPosition = FormStartPosition.CenterScreen;
-            ss.Text = "文字录入";
+            WenZi dialog = new WenZi();
+            dialog.StartPosition = FormStartPosition.CenterScreen;
+            dialog.Text = "文字录入";
             Comm.wzkWenZi_State = false;
-            ss.ShowDialog();
-            ss.Dispose();
+            dialog.ShowDialog();
+            dialog.Dispose();
             // A point is asked for and text is placed only when the dialog left wzkWenZi_State
             // true.
             if (Comm.wzkWenZi_State)
@@ -128,10 +126,9 @@ namespace BELTENIA
                 PromptPointResult OptResult = doc.Editor.GetPoint(promptOpt);
                 if (OptResult.Status == PromptStatus.Cancel) { Comm.wzkWenZi_State = false; Ext.SetEnglishLanguage(); return; }
                             Jz = OptResult.Value;
-                ObjectId id = ObjectId.Null;
                 // Fixed values: layer "文字", height 300, width factor 0.7, no oblique or rotation,
                 // and the style named by eTextStyleName.Standard.
-                id = db.AddDBText(Comm.wzkWenZi_InPutText, "文字", 300, AttachmentPoint.BottomLeft, 0, 0,
+                db.AddDBText(Comm.wzkWenZi_InPutText, "文字", 300, AttachmentPoint.BottomLeft, 0, 0,
                                                                    Jz, eTextStyleName.Standard.ToString(), 0.7);
             }
             tran.Commit();

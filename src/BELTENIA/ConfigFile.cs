@@ -46,8 +46,7 @@ namespace BELTENIA
       /// </summary>
       public int ReadIntValue(string section, string key, int Defaultvalue)
       {
-         var result = GetPrivateProfileInt(section, key, Defaultvalue, FileName);
-         return result;
+         return GetPrivateProfileInt(section, key, Defaultvalue, FileName);
       }
 
       public string ReadStrValue(string section, string key, string Defaultvalue)

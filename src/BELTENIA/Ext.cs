@@ -28,11 +28,9 @@ namespace BELTENIA
         /// <param name="index"></param>
         public static void SetLanguage(int index)
         {
-            Document doc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-            InputLanguageCollection ilc = InputLanguage.InstalledInputLanguages;
             // An index outside the installed list throws; the two callers below catch that and
             // fall back to index 0.
-            InputLanguage.CurrentInputLanguage = ilc[index];
+            InputLanguage.CurrentInputLanguage = InputLanguage.InstalledInputLanguages[index];
         }
         /// <summary>
         /// 设置为英文输入法

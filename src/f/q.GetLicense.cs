@@ -1,5 +1,5 @@
 // The rest of the licence runtime q: GetLicense, the fingerprint, the stores' file access and the
-// fields that q.cs and q.2.cs use.
+// fields that q.cs and q.Checks.cs use.
 using System;
 using System.ComponentModel;
 using System.IO;
